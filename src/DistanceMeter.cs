@@ -60,7 +60,7 @@ public class DistanceMeter : GameStateListener {
 		if(newState == GameState.Game) {
 			StartMeter();
 		}
-		else if(newState == GameState.MainMenu || newState == GameState.Retry) {
+		else if(newState == GameState.Menu || newState == GameState.Retry) {
 			StopMeter();
 		}
 	}

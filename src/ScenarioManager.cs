@@ -261,7 +261,7 @@ public class ScenarioManager : GameStateListener {
 	protected override void OnGameStateChanged (GameState newState, GameState previousState) {
 		currentGameState = newState;
 		// Rebuilding the sections here puts a fresh start area in place before each new run.
-		if(newState == GameState.MainMenu || newState == GameState.Retry) {
+		if(newState == GameState.Menu || newState == GameState.Retry) {
 			SetDificulty(ScenarioSection.Dificulty.Plain);
 			checkingDificulty = false;
 			HideAll();

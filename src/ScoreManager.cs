@@ -43,7 +43,7 @@ public class ScoreManager : Singleton<ScoreManager> {
 			
 			SendAnalyticsScore();
 		}
-		else if(newState == GameState.Game && previousState == GameState.MainMenu || newState == GameState.Retry) {
+		else if(newState == GameState.Game && previousState == GameState.Menu || newState == GameState.Retry) {
 			currentScore.Reset();
 		}
 	}

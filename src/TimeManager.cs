@@ -32,10 +32,10 @@ public class TimeManager : Singleton<TimeManager> {
 			// saved it there.
 			SetTimeScale(previousTimeScale);
 		}
-		else if(newState == GameState.Game && previousState == GameState.MainMenu) {
+		else if(newState == GameState.Game && previousState == GameState.Menu) {
 			SetTimeScale(1.0f);
 		}
-		else if(newState == GameState.MainMenu || newState == GameState.Retry) {
+		else if(newState == GameState.Menu || newState == GameState.Retry) {
 			SetTimeScale(1.0f);
 		}
 	}

@@ -1,0 +1,51 @@
+// Stand-in for the NGUI kit: widgets (labels and sprites with a colour) and buttons, written from
+// what the game's scripts call.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIWidget : MonoBehaviour {
+	public Color color = Color.white;
+}
+
+public class UILabel : UIWidget {
+	public string text = "";
+}
+
+public class UISprite : UIWidget {
+}
+
+/// <summary>
+/// A press runs its onClick handlers; a disabled button takes no press.
+/// </summary>
+public class UIButton : MonoBehaviour {
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+}
+
+/// <summary>
+/// Calls a method of the target by name, public or private.
+/// </summary>
+public class EventDelegate {
+	readonly MonoBehaviour target;
+	readonly string methodName;
+
+	public EventDelegate(MonoBehaviour target, string methodName) {
+		this.target = target;
+		this.methodName = methodName;
+	}
+
+	public void Execute() {
+		for (System.Type t = target.GetType(); t != null; t = t.BaseType) {
+			System.Reflection.MethodInfo method = t.GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
+			if (method != null) {
+				method.Invoke(target, null);
+				return;
+			}
+		}
+	}
+
+	public static void Execute(List<EventDelegate> list) {
+		foreach (EventDelegate d in list.ToArray()) {
+			d.Execute();
+		}
+	}
+}
