@@ -46,12 +46,12 @@ public class DistanceMeter : GameStateListener {
 	private void CheckDistance () {
 		if(lastZ < carTransform.localPosition.z) {// va hacia adelante
 			float distToGo = carTransform.localPosition.z - lastZ;
-			// Distance is only added once at least one whole unit has built up. The fraction is
-			// dropped when lastZ moves: 1.7 adds 1 and loses 0.7.
+			// Distance is only added once at least one whole unit has built up. lastZ moves by the
+			// whole units added, so the fraction carries to the next check: 1.7 adds 1 and keeps 0.7.
 			if(distToGo >= 1.0f) {
 				int amountToAdd = (int)distToGo;
 				Singleton<ScoreManager>.instance.UpdateCurrentDistance(amountToAdd);
-				lastZ = carTransform.localPosition.z;
+				lastZ += amountToAdd;
 			}
 		}
 	}

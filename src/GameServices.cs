@@ -113,6 +113,7 @@ public class GameServices : Singleton<GameServices> {
 			
 			if (ScoreManager.instance.GetBestScore().total > 0) {
 				int score = ScoreManager.instance.GetBestScore().total;
+				this.ReportScore(score);
 			}
 			if(this.authenticationCallback != null) 	{
 				this.authenticationCallback();

@@ -57,10 +57,8 @@ public class ScoreManager : Singleton<ScoreManager> {
 		if(currentScore.IsBetterThan(currentBestScore)) {
 			// hay mejor puntaje, se setea
 			SetBestScore(currentScore);
-			// From here on the best score is the same object as currentScore, so resetting
-			// currentScore for the next run also resets the in-memory best score until it is
-			// loaded again.
-			currentBestScore = currentScore;
+			// A copy, so resetting currentScore for the next run leaves the best score as saved.
+			currentBestScore = new Score(currentScore.ToString());
 		}
 	}
 	
