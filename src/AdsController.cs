@@ -132,6 +132,11 @@ public class AdsController : GameStateListener
         {
             GoToMenuFromContinue();
         }
+
+        if(newState == GameState.Game && previousState == GameState.Dead)
+        {
+            GoToGameFromContinue();
+        }
     }
 
 }

@@ -111,6 +111,12 @@ public abstract class GameTest : IDisposable {
 		get { return scene.scenario.sections.Where(s => s.gameObject.activeSelf).SelectMany(s => Field<Zombie[]>(s, "zombies")); }
 	}
 
+	protected string RunAndRead(string command) {
+		int from = Output.Length;
+		Run(command);
+		return Output.Substring(from);
+	}
+
 	protected int Count(string text) {
 		return Output.Split(text).Length - 1;
 	}

@@ -164,13 +164,14 @@ public class JobTests : GameTest {
 		Run("wait 1.1", "press continue");
 		Assert.Equal(GameState.Game, State);
 		Assert.Equal(3, Coins);
-		Assert.True(scene.Find("Mesh").activeSelf ^ true || scene.car.GetComponent<CarPeaceTime>().PeaceIsRunning());
+		Assert.True(scene.car.GetComponent<CarPeaceTime>().PeaceIsRunning());
 		Assert.True(Physics.GetIgnoreLayerCollision(Scene.CarLayer, Scene.ObstacleLayer));
 		Assert.True(Physics.GetIgnoreLayerCollision(Scene.CarLayer, Scene.ZombieLayer));
 		Run("wait 3.2");
 		Assert.False(scene.car.GetComponent<CarPeaceTime>().PeaceIsRunning());
 		Assert.False(Physics.GetIgnoreLayerCollision(Scene.CarLayer, Scene.ObstacleLayer));
 		Assert.True(scene.Find("Mesh").activeSelf);
+		Assert.Equal(GameState.Game, State);
 	}
 
 	[Fact]
@@ -272,12 +273,6 @@ public class JobTests : GameTest {
 		Assert.False(Ads.instance.adsEnabled);
 		Assert.False(Field<BannerView>(Ads.instance, "bannerView").visible);
 		Assert.Contains("button noads is not on screen", RunAndRead("press noads"));
-	}
-
-	string RunAndRead(string command) {
-		int from = Output.Length;
-		Run(command);
-		return Output.Substring(from);
 	}
 
 	[Fact]
