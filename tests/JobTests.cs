@@ -61,8 +61,10 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void DistanceAddsWholeUnitsOfTravel() {
+	public void DistanceAddsWholeUnitsOfTravelInEachRun() {
 		Start();
+		Play();
+		Run("wait 2", "press pause", "press menu", "wait 1");
 		Play();
 		float startZ = CarZ;
 		Run("wait 5");
@@ -239,11 +241,20 @@ public class JobTests : GameTest {
 		Run("press pause", "press menu", "wait 0.6");
 		Assert.Contains("state Pause -> Menu", Output);
 		Assert.Contains("[AdMob] interstitial", Output);
+		Assert.Equal(1f, Time.timeScale);
+		int distance = CurrentScore.distance;
+		Run("wait 1");
+		Assert.Equal(distance, CurrentScore.distance);
 	}
 
 	[Fact]
 	public void BoostVideoDoublesTheScoreUntilMenu() {
-		Start();
+		scene = Scene.Load();
+		Advertisement.placementsReady = false;
+		Run("wait 2");
+		Assert.False(scene.Find("Boost").activeSelf);
+		Advertisement.placementsReady = true;
+		Run("wait 3");
 		Assert.True(scene.Find("Boost").activeSelf);
 		Advertisement.showResult = ShowResult.Skipped;
 		Run("press boost");
