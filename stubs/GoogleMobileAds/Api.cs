@@ -6,7 +6,6 @@ using System.Collections.Generic;
 
 namespace GoogleMobileAds.Api {
 	public enum AdPosition {
-		Top,
 		Bottom
 	}
 

@@ -66,10 +66,6 @@ namespace UnityEngine {
 			return HashCode.Combine(x, y, z);
 		}
 
-		public static float Distance(Vector3 a, Vector3 b) {
-			return (a - b).magnitude;
-		}
-
 		public static Vector3 Cross(Vector3 a, Vector3 b) {
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
@@ -107,10 +103,6 @@ namespace UnityEngine {
 
 		public static Quaternion Euler(Vector3 euler) {
 			return AngleAxis(euler.y, Vector3.up) * AngleAxis(euler.x, Vector3.right) * AngleAxis(euler.z, Vector3.forward);
-		}
-
-		public static Quaternion Euler(float x, float y, float z) {
-			return Euler(new Vector3(x, y, z));
 		}
 
 		public Vector3 eulerAngles {

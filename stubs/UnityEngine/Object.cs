@@ -15,10 +15,6 @@ namespace UnityEngine {
 			set { objectName = value; }
 		}
 
-		public int GetInstanceID() {
-			return id;
-		}
-
 		static bool IsNull(Object o) {
 			return (object)o == null || o.destroyed;
 		}
@@ -44,10 +40,6 @@ namespace UnityEngine {
 
 		public override int GetHashCode() {
 			return id;
-		}
-
-		public override string ToString() {
-			return name;
 		}
 
 		/// <summary>
@@ -191,10 +183,6 @@ namespace UnityEngine {
 
 		public T GetComponent<T>() {
 			return gameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type) {
-			return gameObject.GetComponent(type);
 		}
 
 		public T GetComponentInChildren<T>(bool includeInactive = false) {

@@ -7,8 +7,6 @@ using System.Linq;
 
 namespace VoxelBusters.NativePlugins {
 	public enum eLeaderboardTimeScope {
-		TODAY,
-		WEEK,
 		ALL_TIME
 	}
 

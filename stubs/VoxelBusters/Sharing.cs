@@ -4,8 +4,7 @@ using System;
 
 namespace VoxelBusters.NativePlugins {
 	public enum eShareResult {
-		CLOSED,
-		CANCELLED
+		CLOSED
 	}
 
 	public class ShareSheet {
