@@ -22,7 +22,7 @@ public class UIButton : MonoBehaviour {
 }
 
 /// <summary>
-/// Calls a method of the target by name, public or private.
+/// Calls a method of the target by name, public or private, as the engine sends its messages.
 /// </summary>
 public class EventDelegate {
 	readonly MonoBehaviour target;
@@ -34,13 +34,7 @@ public class EventDelegate {
 	}
 
 	public void Execute() {
-		for (System.Type t = target.GetType(); t != null; t = t.BaseType) {
-			System.Reflection.MethodInfo method = t.GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
-			if (method != null) {
-				method.Invoke(target, null);
-				return;
-			}
-		}
+		Host.Send(target, methodName);
 	}
 
 	public static void Execute(List<EventDelegate> list) {
