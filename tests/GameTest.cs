@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -98,13 +97,7 @@ public abstract class GameTest : IDisposable {
 	}
 
 	protected static T Field<T>(object target, string name) {
-		for (Type t = target.GetType(); t != null; t = t.BaseType) {
-			FieldInfo field = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (field != null) {
-				return (T)field.GetValue(target);
-			}
-		}
-		throw new ArgumentException(name);
+		return (T)Scene.Field(target, name).GetValue(target);
 	}
 
 	protected IEnumerable<Zombie> Zombies {

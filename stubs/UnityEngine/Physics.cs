@@ -121,12 +121,12 @@ namespace UnityEngine {
 				}
 			}
 			List<Collider> live = colliders.FindAll(c => c && c.enabled && c.gameObject.activeInHierarchy);
+			Rigidbody[] attached = live.ConvertAll(c => c.attachedRigidbody).ToArray();
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < live.Count; i++) {
-				Rigidbody rbA = live[i].attachedRigidbody;
 				for (int j = i + 1; j < live.Count; j++) {
 					Collider a = live[i], b = live[j];
-					Rigidbody rbB = b.attachedRigidbody;
+					Rigidbody rbA = attached[i], rbB = attached[j];
 					if ((rbA || rbB) && rbA != rbB && !ignored[a.gameObject.layer, b.gameObject.layer] && a.Overlaps(b)) {
 						now.Add((a, b));
 					}
