@@ -16,7 +16,6 @@ namespace UnityEngine {
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Object> pendingDestroy = new List<Object>();
 		static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
-		static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
 		/// <summary>
 		/// Raised by Reset, so the service stand-ins drop what they kept for the unloaded game.
@@ -28,17 +27,7 @@ namespace UnityEngine {
 		/// time, touches, layers, ignored collisions and PlayerPrefs.
 		/// </summary>
 		public static void Reset() {
-			foreach (Behaviour b in behaviours.ToArray()) {
-				if (b.live) {
-					b.live = false;
-					Send(b, "OnDisable");
-				}
-			}
-			foreach (Behaviour b in behaviours.ToArray()) {
-				if (b.awoken) {
-					Send(b, "OnDestroy");
-				}
-			}
+			Unload(behaviours.ToArray());
 			foreach (GameObject go in objects) {
 				go.destroyed = true;
 				go.components.ForEach(c => c.destroyed = true);
@@ -50,7 +39,6 @@ namespace UnityEngine {
 			audioSources.Clear();
 			coroutines.Clear();
 			pendingDestroy.Clear();
-			contacts.Clear();
 			Time.frameTime = 0;
 			Time.fixedTime = 0;
 			Time.timeScale = 1f;
@@ -106,7 +94,7 @@ namespace UnityEngine {
 			while (Time.fixedTime + Time.fixedDeltaTime <= frameEnd + 1e-9) {
 				Time.fixedTime += Time.fixedDeltaTime;
 				SendAll("FixedUpdate");
-				Physics.Step(bodies, colliders, ref contacts);
+				Physics.Step(bodies, colliders);
 			}
 			Time.inFixedStep = false;
 			Time.frameTime = frameEnd;
@@ -281,19 +269,7 @@ namespace UnityEngine {
 				} else {
 					gone.Add((Component)obj);
 				}
-				foreach (Component c in gone) {
-					if (c is Behaviour b && b.live) {
-						b.live = false;
-						Send(b, "OnDisable");
-					}
-				}
-				foreach (Component c in gone) {
-					if (c is Behaviour b && b.awoken) {
-						Send(b, "OnDestroy");
-					}
-					StopCoroutines(c as Behaviour, null);
-					c.destroyed = true;
-				}
+				Unload(gone);
 				if (obj is GameObject root) {
 					if (root.transform.parent) {
 						root.transform.parent.children.Remove(root.transform);
@@ -306,6 +282,28 @@ namespace UnityEngine {
 			colliders.RemoveAll(c => c.destroyed);
 			bodies.RemoveAll(c => c.destroyed);
 			audioSources.RemoveAll(c => c.destroyed);
+		}
+
+		/// <summary>
+		/// OnDisable on each live behaviour, then OnDestroy on each awoken one; then the components
+		/// are gone and their coroutines stopped.
+		/// </summary>
+		static void Unload(IList<Component> gone) {
+			foreach (Component c in gone) {
+				if (c is Behaviour b && b.live) {
+					b.live = false;
+					Send(b, "OnDisable");
+				}
+			}
+			foreach (Component c in gone) {
+				if (c is Behaviour b && b.awoken) {
+					Send(b, "OnDestroy");
+				}
+			}
+			foreach (Component c in gone) {
+				StopCoroutines(c as Behaviour, null);
+				c.destroyed = true;
+			}
 		}
 
 		static void Collect(GameObject go, List<Component> gone) {

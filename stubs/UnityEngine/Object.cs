@@ -143,12 +143,7 @@ namespace UnityEngine {
 		}
 
 		public T GetComponent<T>() {
-			foreach (Component c in components) {
-				if (!c.destroyed && c is T t) {
-					return t;
-				}
-			}
-			return default(T);
+			return (T)(object)GetComponent(typeof(T));
 		}
 
 		public T GetComponentInChildren<T>(bool includeInactive = false) {

@@ -93,9 +93,11 @@ namespace UnityEngine {
 
 	public static class Physics {
 		static bool[,] ignored = new bool[32, 32];
+		static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
 		internal static void Reset() {
 			ignored = new bool[32, 32];
+			contacts.Clear();
 		}
 
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) {
@@ -114,7 +116,7 @@ namespace UnityEngine {
 		/// of enabled colliders on active objects that overlap, where at least one side has a
 		/// rigidbody, the sides are not the same rigidbody and their layers are not ignored.
 		/// </summary>
-		internal static void Step(List<Rigidbody> bodies, List<Collider> colliders, ref HashSet<(Collider, Collider)> contacts) {
+		internal static void Step(List<Rigidbody> bodies, List<Collider> colliders) {
 			foreach (Rigidbody rb in bodies.ToArray()) {
 				if (rb && rb.gameObject.activeInHierarchy) {
 					rb.Step(Time.fixedDeltaTime);
