@@ -100,8 +100,12 @@ public abstract class GameTest : IDisposable {
 		return (T)Scene.Field(target, name).GetValue(target);
 	}
 
+	protected IEnumerable<ScenarioSection> ActiveSections {
+		get { return scene.scenario.sections.Where(s => s.gameObject.activeSelf); }
+	}
+
 	protected IEnumerable<Zombie> Zombies {
-		get { return scene.scenario.sections.Where(s => s.gameObject.activeSelf).SelectMany(s => Field<Zombie[]>(s, "zombies")); }
+		get { return ActiveSections.SelectMany(s => Field<Zombie[]>(s, "zombies")); }
 	}
 
 	protected string RunAndRead(string command) {

@@ -80,12 +80,12 @@ public class JobTests : GameTest {
 			PassSection();
 		}
 		Assert.True(CarZ > 7900f);
-		List<float> ahead = scene.scenario.sections.Where(s => s.gameObject.activeSelf).Select(s => s.transform.localPosition.z).OrderBy(z => z).ToList();
+		List<float> ahead = ActiveSections.Select(s => s.transform.localPosition.z).OrderBy(z => z).ToList();
 		Assert.Equal(new[] { 7840f, 7920f, 8000f }, ahead);
 		PassSection();
 		Assert.InRange(CarZ, 0f, 1f);
-		Assert.Equal(new[] { -80f, 0f, 80f }, scene.scenario.sections.Where(s => s.gameObject.activeSelf).Select(s => s.transform.localPosition.z).OrderBy(z => z));
-		Assert.All(scene.scenario.sections.Where(s => s.gameObject.activeSelf), s => Assert.Equal(ScenarioSection.Dificulty.Plain, s.difficulty));
+		Assert.Equal(new[] { -80f, 0f, 80f }, ActiveSections.Select(s => s.transform.localPosition.z).OrderBy(z => z));
+		Assert.All(ActiveSections, s => Assert.Equal(ScenarioSection.Dificulty.Plain, s.difficulty));
 	}
 
 	[Fact]
