@@ -43,14 +43,14 @@ public class CarDestruction : MonoBehaviour {
 		this.ptExplosion.gameObject.SetActive(true);
 		this.ptSmoke.gameObject.SetActive(true);
 		this.carMesh.gameObject.SetActive(false);
+		// carDestroyed is set at once, so a second hit before the parts launch is ignored.
+		this.carDestroyed = true;
 		yield return null;
 
 		for (int i = 0; i < this.parts.Length; i++) {
 			this.parts[i].Launch(this.explosionForce, this.transform.position);
 		}
 		this.destroyedCarMesh.gameObject.SetActive(true);
-		// carDestroyed becomes true one frame after DestroyCar is called.
-		this.carDestroyed = true;
 		AudioManager.instance.FX.PlayFX(FXManager.FX.CarExplosion);
 		AudioManager.instance.FX.PlayFX(FXManager.FX.Explosion);
 

@@ -103,6 +103,11 @@ public class CarDrift : GameStateListener {
 			this.running = true;
 		} else {
 			this.running = false;
+			// A turn cut off by the state change stops its particles here.
+			if (this.rotating) {
+				this.rotating = false;
+				this.activeParticles.enabled = false;
+			}
 		}
 	}
 }

@@ -62,11 +62,16 @@ public class CarInput : GameStateListener {
 
 	protected override void OnGameStateChanged(GameState newState, GameState previousState) {
 		// Other states leave running unchanged. While stopped, the side flags keep their last
-		// values.
+		// values until Menu or Retry clears them for the next run.
 		if ((newState == GameState.ZombieBonus) || (newState == GameState.Game)) {
 			this.running = true;
 		} else if ((newState == GameState.Menu) || (newState == GameState.Dead) || (newState == GameState.Pause) || (newState == GameState.Retry)) {
 			this.running = false;
+		}
+
+		if ((newState == GameState.Menu) || (newState == GameState.Retry)) {
+			this.touchingLeftSide = false;
+			this.touchingRightSide = false;
 		}
 	}
 

@@ -35,11 +35,10 @@ public class CarMovement : GameStateListener {
 			// axis.
 			carRB.AddForce(carTransform.forward*carAceleration*Time.fixedDeltaTime);
 			Vector3 velocity = this.carRB.velocity;
-			// These are upper bounds only. Negative components are not limited, so an x of -15
-			// stays -15.
-			velocity.x = Mathf.Min(velocity.x, carMaxSpeed.x);
+			// x and z are capped both ways, so an x of -15 becomes -10. y has an upper bound only.
+			velocity.x = Mathf.Clamp(velocity.x, -carMaxSpeed.x, carMaxSpeed.x);
 			velocity.y = Mathf.Min(velocity.y, carMaxSpeed.y);
-			velocity.z = Mathf.Min(velocity.z, carMaxSpeed.z);
+			velocity.z = Mathf.Clamp(velocity.z, -carMaxSpeed.z, carMaxSpeed.z);
 			this.carRB.velocity = velocity;
 			this.velocity = velocity;
 		}

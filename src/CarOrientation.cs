@@ -112,6 +112,8 @@ public class CarOrientation : GameStateListener {
 
 	private void ResetCarPosition() {
 		this.carTransform.localRotation = Quaternion.identity;
+		this.currentRotationSpeed = 0f;
+		this.rotating = false;
 	}
 
 	#region GAME STATE

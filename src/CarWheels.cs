@@ -22,6 +22,7 @@ public class CarWheels : GameStateListener {
 		running = false;
 		rotationState = 0;
 		currentAngle = originalAngle;
+		originalRotation = Quaternion.AngleAxis(originalAngle, Vector3.up);
 	}
 
 	private void ResetWheelOrientation () {

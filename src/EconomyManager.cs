@@ -45,7 +45,7 @@ public class EconomyManager : Singleton<EconomyManager>
     public void AddCurrencyAmount(int amount)
     {
         CurrencyAmount cA = currentCurrencyAmount;
-        int diff = Mathf.Abs(cA.amount - amount);
+        int diff = Mathf.Abs(amount);
 
         // A negative amount spends coins. No check stops the balance from going below zero.
         cA.amount += amount;

@@ -29,12 +29,13 @@ public class GameManager : Singleton<GameManager> {
 	}
 
 	private void OnGameStateChanged(GameState newState, GameState previousState) {
-		// StopAllCoroutines cancels a running bonus effect, so time scale and field of view are
-		// restored by hand here.
+		// StopAllCoroutines cancels a running bonus effect, so time scale, music pitch and field of
+		// view are restored by hand here.
 		if (newState == GameState.Pause || newState == GameState.Dead) {
 			this.running = false;
 			this.StopAllCoroutines();
 			TimeManager.instance.SetTimeScale(1f);
+			AudioManager.instance.music.SetGameMusicPitch(1f);
 			Camera.main.fieldOfView = this.maxCameraFOV;
 		}
 	}

@@ -77,8 +77,6 @@ public class MusicManager : GameStateListener
                     game.UnPause();
                 else
                     game.Play();
-
-                game.Play();
                 break;
             // The game track is paused, not stopped, so going back to Game can resume it.
             case GameState.Pause:

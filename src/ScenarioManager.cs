@@ -181,7 +181,7 @@ public class ScenarioManager : GameStateListener {
 		ScenarioSection.Dificulty randomDificulty = dificultyConfig[currentIndexDificulty].GetRandomDificultyConfigBased();
 		
 		// extrae una seccion del dif recibido del store de inactivas
-		int index = UnityEngine.Random.Range(0, inactiveSections[randomDificulty].Count-1);
+		int index = UnityEngine.Random.Range(0, inactiveSections[randomDificulty].Count);
 
 		ScenarioSection section = inactiveSections[randomDificulty][index];
 		inactiveSections[section.difficulty].Remove(section);

@@ -27,11 +27,12 @@ public class UIContinueButton : MonoBehaviour {
     private UITweener tween;
 
     /// <summary>
-    /// The handler stays subscribed across disable and enable until OnDestroy; the state check
+    /// The handler stays subscribed once across disable and enable until OnDestroy; the state check
     /// covers enabling after Dead was already entered.
     /// </summary>
     void OnEnable()
     {
+        GameStateManager.instance.OnGameStateChanged -= OnGameStateChanged;
         GameStateManager.instance.OnGameStateChanged += OnGameStateChanged;
         if (GameStateManager.instance.GetCurrentGameState() == GameState.Dead)
         {

@@ -67,11 +67,17 @@ public class Zombie : MonoBehaviour {
 		StopToFollow();
 	}
 
+	void OnDisable () {
+		CarDestruction.OnCarDestroyed -= OnCarDestroyed;
+	}
+
 	private void StartToFollowCar () {
 		followingCar = true;
 		animator.SetBool("walking", true);
-		// Started by name so that it can be stopped by name. The loop ends on its own once
-		// followingCar or isDead changes.
+		// Started by name so that it can be stopped by name: a loop still waiting from an earlier
+		// entry is stopped, so only one runs. Otherwise the loop ends on its own once followingCar
+		// or isDead changes.
+		StopCoroutine("FollowCar");
 		StartCoroutine("FollowCar");
 		Singleton<AudioManager>.instance.FX.PlayFX(FXManager.FX.ZombieAlert, false);
 	}
@@ -103,8 +109,9 @@ public class Zombie : MonoBehaviour {
 	
 	private IEnumerator FollowCar () {
 		WaitForSeconds waiting = new WaitForSeconds(REFRESH_RATE);
-		// Subscribed only while following and removed when the loop ends, so a car destroyed later
-		// does not call zombies that are not following.
+		// Subscribed only while following and removed when the loop ends or the zombie is disabled,
+		// so a car destroyed later does not call zombies that are not following.
+		CarDestruction.OnCarDestroyed -= OnCarDestroyed;
 		CarDestruction.OnCarDestroyed += OnCarDestroyed;
 		Transform car = Singleton<Car>.instance.transform; // lo arma al inicio para no hacer getcomponent por cada espera
 		Vector3 direction = Vector3.zero;

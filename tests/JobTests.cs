@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -58,6 +60,7 @@ public class JobTests : GameTest {
 		Run("release", "wait 0.5");
 		Assert.Equal(0f, orientation.currentRotationSpeed);
 		Assert.False(Component<ParticleSystem>("DriftRight").emission.enabled);
+		Assert.InRange(Component<Transform>("WheelFL").localRotation.eulerAngles.y, 179.9f, 180.1f);
 	}
 
 	[Fact]
@@ -106,6 +109,11 @@ public class JobTests : GameTest {
 		Assert.Equal(1, CurrentScore.zombies);
 		Run("wait 0.1");
 		Assert.Contains("Zombies=1]", Screen);
+		Zombie follower = null;
+		Until(() => (follower = Zombies.FirstOrDefault(z => z.followingCar)) != null);
+		follower.transform.parent.gameObject.SetActive(false);
+		Delegate handlers = (Delegate)typeof(CarDestruction).GetField("OnCarDestroyed", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+		Assert.DoesNotContain(follower, (handlers?.GetInvocationList() ?? new Delegate[0]).Select(d => d.Target));
 	}
 
 	[Fact]
@@ -162,10 +170,13 @@ public class JobTests : GameTest {
 	public void ContinueSpendsCoinsAndGivesThreeSecondsOfPeace() {
 		Start();
 		EconomyManager.instance.AddCurrencyAmount(4);
+		List<int> changes = new List<int>();
+		EconomyManager.instance.OnCurrencyAmountChanged += (amount, diff) => changes.Add(diff);
 		Crash();
 		Run("wait 1.1", "press continue");
 		Assert.Equal(GameState.Game, State);
 		Assert.Equal(3, Coins);
+		Assert.Equal(new[] { 1 }, changes);
 		Assert.True(scene.car.GetComponent<CarPeaceTime>().PeaceIsRunning());
 		Assert.True(Physics.GetIgnoreLayerCollision(Scene.CarLayer, Scene.ObstacleLayer));
 		Assert.True(Physics.GetIgnoreLayerCollision(Scene.CarLayer, Scene.ZombieLayer));
@@ -193,10 +204,15 @@ public class JobTests : GameTest {
 	public void RetryRebuildsTheRoadAndStartsANewRun() {
 		Start();
 		Run("press boost");
-		Crash();
-		Run("wait 1.1", "press retry");
+		Play();
+		Run("touch left", "wait 0.7", "release");
+		Until(() => CarZ < -33f);
+		Run("touch left");
+		Until(() => State == GameState.Dead);
+		Run("release", "wait 1.1", "press retry");
 		Assert.Equal(GameState.Dead, State);
 		Run("wait 0.6");
+		Assert.Equal(0f, scene.car.GetComponent<CarOrientation>().currentRotationSpeed);
 		Assert.Contains("state Dead -> Retry", Output);
 		Assert.Equal(GameState.Game, State);
 		Assert.False(BoostManager.instance.BoostEnabled());
@@ -222,6 +238,8 @@ public class JobTests : GameTest {
 			Run("wait 1.1", "press menu", "wait 1.2");
 		}
 		Assert.Equal(1, Count("[AdMob] interstitial YOUR_ADMOB_INTERSTITIAL_UNIT_ID shown"));
+		Delegate handlers = Field<Delegate>(GameStateManager.instance, "OnGameStateChanged");
+		Assert.Single(handlers.GetInvocationList(), d => d.Target is UIContinueButton);
 	}
 
 	[Fact]

@@ -149,6 +149,7 @@ public class RuleTests : GameTest {
 		Assert.Equal(35f, Camera.main.fieldOfView);
 		Run("wait 1", "press resume");
 		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(1f, Component<AudioSource>("gameMusic").pitch);
 		Run("wait 2");
 		Assert.Equal(1f, Time.timeScale);
 	}
