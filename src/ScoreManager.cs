@@ -111,13 +111,13 @@ public class ScoreManager : Singleton<ScoreManager> {
 	
 	private void SendAnalyticsScore () {
 		Dictionary<string, object> data = new Dictionary<string, object> {
-			{"totalScore", currentScore.total},
-			{"distance", currentScore.distance},
-			{"zombies", currentScore.zombies},
-			{"continuesUsed", Singleton<GameManager>.instance.usedContinues},
-			{"boost", Singleton<BoostManager>.instance.BoostEnabled()},
-			{"gameServicesEnabled", Singleton<GameServices>.instance.IsAuthenticate()}
+			{Analytics.EVENT_SCORE_TOTAL, currentScore.total},
+			{Analytics.EVENT_SCORE_DISTANCE, currentScore.distance},
+			{Analytics.EVENT_SCORE_ZOMBIES, currentScore.zombies},
+			{Analytics.EVENT_CONTINUE_TIMES, Singleton<GameManager>.instance.usedContinues},
+			{Analytics.EVENT_BOOST_ACTIVE, Singleton<BoostManager>.instance.BoostEnabled()},
+			{Analytics.EVENT_GAMESERVICES_ENABLED, Singleton<GameServices>.instance.IsAuthenticate()}
 		};
-		Singleton<Analytics>.instance.SendEvent("gameEnded", data);
+		Singleton<Analytics>.instance.SendEvent(Analytics.EVENT_GAME_ENDED, data);
 	}
 }

@@ -19,19 +19,19 @@ public class SharingManager : Singleton<SharingManager> {
 		// Show share sheet
 		NPBinding.Sharing.ShowView(shareSheet, OnFinished);
 		
-		Singleton<Analytics>.instance.SendEvent("appShared");
+		Singleton<Analytics>.instance.SendEvent(Analytics.EVENT_SHARING_APP);
 	}
 	
 	public void RateApp () {
 		Application.OpenURL(APP_MARKET_LINK);
 		
-		Singleton<Analytics>.instance.SendEvent("rateUs");
+		Singleton<Analytics>.instance.SendEvent(Analytics.EVENT_RATE_US);
 	}
 	
 	public void GoToPublisherPage () {
 		Application.OpenURL(PUB_MARKET_LINK);
 		
-		Singleton<Analytics>.instance.SendEvent("moreGames");
+		Singleton<Analytics>.instance.SendEvent(Analytics.EVENT_MORE_GAMES);
 	}
 
 	public void ShareScreenshot () {
@@ -44,7 +44,7 @@ public class SharingManager : Singleton<SharingManager> {
 		// Show share sheet
 		NPBinding.Sharing.ShowView(shareSheet, OnFinished);
 		
-		Singleton<Analytics>.instance.SendEvent("scoreShared");
+		Singleton<Analytics>.instance.SendEvent(Analytics.EVENT_SHARING_SCORE);
 	}
 	
 	/// <summary>
