@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 using VoxelBusters.NativePlugins;
 
 /// <summary>
@@ -43,7 +44,7 @@ public class GameServices : Singleton<GameServices> {
 	/// Filled once in Awake. Every Achievements value needs an entry there, or GetAchievementID
 	/// returns null for it.
 	/// </summary>
-	private System.Collections.Generic.Dictionary<GameServices.Achievements, string> achievementIDs = new System.Collections.Generic.Dictionary<GameServices.Achievements, string>();
+	private Dictionary<Achievements, string> achievementIDs = new Dictionary<Achievements, string>();
 
 	private BasicCallback authenticationCallback;
 	
@@ -59,14 +60,14 @@ public class GameServices : Singleton<GameServices> {
 	}
 	
 	private void Awake() {
-		this.achievementIDs.Add(GameServices.Achievements.FIRSTPLAY, ID_ACHIEVEMENT_FIRSTPLAY);
-		this.achievementIDs.Add(GameServices.Achievements.FIRSTSHARE, ID_ACHIEVEMENT_FIRSTSHARE);
-		this.achievementIDs.Add(GameServices.Achievements.KILL10, ID_ACHIEVEMENT_KILL10);
-		this.achievementIDs.Add(GameServices.Achievements.KILL50, ID_ACHIEVEMENT_KILL50);
-		this.achievementIDs.Add(GameServices.Achievements.KILL100, ID_ACHIEVEMENT_KILL100);
-		this.achievementIDs.Add(GameServices.Achievements.KILL250, ID_ACHIEVEMENT_KILL250);
-		this.achievementIDs.Add(GameServices.Achievements.KILL500, ID_ACHIEVEMENT_KILL500);
-		this.achievementIDs.Add(GameServices.Achievements.KILL1000, ID_ACHIEVEMENT_KILL1000);
+		this.achievementIDs.Add(Achievements.FIRSTPLAY, ID_ACHIEVEMENT_FIRSTPLAY);
+		this.achievementIDs.Add(Achievements.FIRSTSHARE, ID_ACHIEVEMENT_FIRSTSHARE);
+		this.achievementIDs.Add(Achievements.KILL10, ID_ACHIEVEMENT_KILL10);
+		this.achievementIDs.Add(Achievements.KILL50, ID_ACHIEVEMENT_KILL50);
+		this.achievementIDs.Add(Achievements.KILL100, ID_ACHIEVEMENT_KILL100);
+		this.achievementIDs.Add(Achievements.KILL250, ID_ACHIEVEMENT_KILL250);
+		this.achievementIDs.Add(Achievements.KILL500, ID_ACHIEVEMENT_KILL500);
+		this.achievementIDs.Add(Achievements.KILL1000, ID_ACHIEVEMENT_KILL1000);
 	}
 	
 	#region Authentication
@@ -84,7 +85,7 @@ public class GameServices : Singleton<GameServices> {
 			// Only one pending callback is kept, so a second call before completion replaces the
 			// first.
 			this.authenticationCallback = callback;
-			NPBinding.GameServices.LocalUser.Authenticate(new LocalUser.AuthenticationCompletion(this.OnAuthenticationProcessFinished));
+			NPBinding.GameServices.LocalUser.Authenticate(this.OnAuthenticationProcessFinished);
 		}
 	}
 	
@@ -95,7 +96,7 @@ public class GameServices : Singleton<GameServices> {
 	/// <summary>
 	/// Returns null for an achievement with no registered ID.
 	/// </summary>
-	private string GetAchievementID(GameServices.Achievements achievement)
+	private string GetAchievementID(Achievements achievement)
 	{
 		if (this.achievementIDs.ContainsKey(achievement)) {
 			return this.achievementIDs[achievement];
@@ -134,7 +135,7 @@ public class GameServices : Singleton<GameServices> {
 		} else {
 			// Calls this same method again after sign-in succeeds. That call finds the user signed
 			// in and opens the view.
-			this.Authenticate(new BasicCallback(this.ShowAchievementsUI));
+			this.Authenticate(this.ShowAchievementsUI);
 		}
 	}
 	
@@ -142,7 +143,7 @@ public class GameServices : Singleton<GameServices> {
 		if (this.IsAuthenticate()) {
 			 NPBinding.GameServices.ShowLeaderboardUIWithID(ID_LEADERBOARD_SCORE, eLeaderboardTimeScope.ALL_TIME, null);
 		} else {
-			this.Authenticate(new BasicCallback(this.ShowLeaderboardsUI));
+			this.Authenticate(this.ShowLeaderboardsUI);
 		}
 	}
 	
