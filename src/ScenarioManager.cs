@@ -137,7 +137,7 @@ public class ScenarioManager : GameStateListener {
 
 	private void PlaceInitialSections () {
 		// PlaceSection ignores its difficulty argument and rolls one from the current config, so
-		// these first sections may not be Plain. Lines 346-348 assume at least three are in the
+		// these first sections may not be Plain. The lines below assume at least three are in the
 		// Plain active list.
 		for(int i=0; i<3; i++) {
 			PlaceSection(ScenarioSection.Dificulty.Plain, Vector3.zero);
