@@ -9,10 +9,10 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour {
 	/// </summary>
 	public static T instance {
 		get {
-			if (!Singleton<T>._instance) {
-				Singleton<T>._instance = (T)FindObjectOfType(typeof(T));
+			if (!_instance) {
+				_instance = (T)FindObjectOfType(typeof(T));
 			}
-			return Singleton<T>._instance;
+			return _instance;
 		}
 	}
 }
